@@ -36,6 +36,182 @@ namespace Lorvotro.BlackBox
         }
         #endregion
 
+        // The external zoom and repair programs; nothing in these sources starts them.
+        private Process bbZoomWindow;
+        private Process bbRecoveryWindow;
+
+        private int captureCount;
+        private string capturePath;
+
+        private GlobalMouseHandler mouseHandler;
+        private System.Drawing.Point zoomStart;
+        private ZoomWindow zoomWindow;
+        private static readonly string zoomcapPath = Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), "zoomcap.jpg");
+
+        public MainWindow()
+        {
+            InitializeComponent();
+
+            ModelInfoManager.modelInfoInit();
+            // Created at the first run.
+            if (!RegistryManager.ApplicationCheck())
+            {
+                RegistryManager.ApplicationReg();
+            }
+            if (!RegistryManager.ViewInfoRegiCheck())
+            {
+                RegistryManager.SetDefaultViewer(0);
+            }
+            RegistryManager.ReadRegistryManager();
+            MergeStoredLanguage();
+
+            Topmost = RegistryManager.alwayTop;
+            capturePath = RegistryManager.CapturePath;
+            captureCount = new File().ReadCountFromFile(capturePath);
+
+            if (RegistryManager.GetPasswodValue().Length == 0)
+            {
+                createPassword.Visibility = System.Windows.Visibility.Visible;
+            }
+            modelSelect.Visibility = System.Windows.Visibility.Visible;
+
+            mouseHandler = new GlobalMouseHandler();
+            mouseHandler.controlList.Add(viewScreen);
+            mouseHandler.OcxLeftMouseDown += viewScreen_LeftMouseDown;
+            mouseHandler.OcxLeftMouseUp += viewScreen_LeftMouseUp;
+            System.Windows.Forms.Application.AddMessageFilter(mouseHandler);
+        }
+
+        /// <summary>
+        /// Merges the dictionary whose STR_BB_COUNTRY is the stored language, else the one built
+        /// into BBLangRes, into the application's resources.
+        /// </summary>
+        private void MergeStoredLanguage()
+        {
+            BBLangRes.UserControl1 langRes = new BBLangRes.UserControl1();
+            string[] strLang = new string[langRes.getLanguageCount()];
+            langRes.getLanguage(ref strLang);
+
+            ResourceDictionary langRD = new ResourceDictionary() { Source = new Uri("/BBLangRes;component/" + strLang[0], UriKind.Relative) };
+            for (int i = 1; i < strLang.Length; i++)
+            {
+                ResourceDictionary rd = new ResourceDictionary() { Source = new Uri("pack://siteoforigin:,,,/" + strLang[i], UriKind.RelativeOrAbsolute) };
+                if (rd["STR_BB_COUNTRY"] as string == RegistryManager.lanaguageSet)
+                {
+                    langRD = rd;
+                }
+            }
+            System.Windows.Application.Current.Resources.MergedDictionaries.Add(langRD);
+        }
+
+        private string GetResourceString(string strID)
+        {
+            string strRet = null;
+
+            strRet = (string)FindResource(strID);
+
+            return strRet;
+        }
+
+        private void modelSelect_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            screenHost.Visibility = modelSelect.Visibility == System.Windows.Visibility.Visible ? System.Windows.Visibility.Hidden : System.Windows.Visibility.Visible;
+        }
+
+        private void viewScreen_LeftMouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
+        {
+            zoomStart = e.Location;
+        }
+
+        /// <summary>
+        /// The rectangle dragged on the screen opens the zoom window on that part of its frame.
+        /// </summary>
+        private void viewScreen_LeftMouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+        {
+            System.Drawing.Rectangle zoomRect = System.Drawing.Rectangle.FromLTRB(Math.Min(zoomStart.X, e.X), Math.Min(zoomStart.Y, e.Y), Math.Max(zoomStart.X, e.X), Math.Max(zoomStart.Y, e.Y));
+            zoomRect.Intersect(viewScreen.ClientRectangle);
+            if (zoomRect.Width == 0 || zoomRect.Height == 0 || zoomWindow != null)
+            {
+                return;
+            }
+
+            SaveScreen(zoomcapPath);
+            zoomWindowOn = true;
+            zoomWindow = new ZoomWindow(zoomRect.Left, zoomRect.Top, zoomRect.Right, zoomRect.Bottom, zoomRect.Width, zoomRect.Height);
+            zoomWindow.Closed += (s, args) => zoomWindow = null;
+            zoomWindow.Show();
+        }
+
+        private void SaveScreen(string path)
+        {
+            using (System.Drawing.Bitmap frame = new System.Drawing.Bitmap(viewScreen.ClientSize.Width, viewScreen.ClientSize.Height))
+            {
+                viewScreen.DrawToBitmap(frame, viewScreen.ClientRectangle);
+                frame.Save(path, System.Drawing.Imaging.ImageFormat.Jpeg);
+            }
+        }
+
+        private void btnCapture_Click(object sender, RoutedEventArgs e)
+        {
+            Directory.CreateDirectory(capturePath);
+            captureCount++;
+            SaveScreen(Path.Combine(capturePath, "capture" + captureCount.ToString("D4") + ".jpg"));
+
+            if (zoomWindowOn && zoomWindow != null)
+            {
+                // The zoom window keeps zoomcap.jpg open until it reloads it.
+                zoomWindow.myBitmap.StreamSource.Dispose();
+                SaveScreen(zoomcapPath);
+                zoomWindow.SetBimtmapCnt();
+            }
+        }
+
+        private void btnConfig_Click(object sender, RoutedEventArgs e)
+        {
+            ViewConfigWindow configWindow = new ViewConfigWindow() { Owner = this };
+            // The viewer keeps no file list: what is open belongs to the old model.
+            configWindow.FileListInit += CloseAllMedia;
+            configWindow.CapturePathSet += (path) => capturePath = path;
+            configWindow.ShowDialog();
+            Topmost = RegistryManager.alwayTop;
+        }
+
+        private void CloseAllMedia()
+        {
+            if (zoomWindow != null)
+            {
+                zoomWindow.Close();
+            }
+        }
+
+        private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            CloseAllMedia();
+            new File().SaveCountToFile(captureCount, capturePath);
+        }
+
+        /// <summary>
+        /// The capture count, kept in a file in the capture folder so that numbering continues
+        /// across runs.
+        /// </summary>
+        public class File
+        {
+            private const string countFile = "CaptureCount.txt";
+
+            public void SaveCountToFile(int count, string path)
+            {
+                Directory.CreateDirectory(path);
+                System.IO.File.WriteAllText(Path.Combine(path, countFile), count.ToString());
+            }
+
+            public int ReadCountFromFile(string path)
+            {
+                int count;
+                string countPath = Path.Combine(path, countFile);
+                return System.IO.File.Exists(countPath) && int.TryParse(System.IO.File.ReadAllText(countPath), out count) ? count : 0;
+            }
+        }
+
         private void btnpwOK_Click(object sender, RoutedEventArgs e)
         {
             strpassword = tbnewpw.Password;

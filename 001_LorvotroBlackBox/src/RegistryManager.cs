@@ -189,8 +189,8 @@ namespace Lorvotro.BlackBox
 
             regBase.Close();
 
-            // Only the first three model names are matched here. Any other stored name, including
-            // those at indexes 3 and 4 or an empty value, falls through to CD_6500L.
+            // Each of the five model names maps to its ModelSelect value. Any other stored name,
+            // including an empty value, falls through to CD_6500L.
             if (Model_Name.CompareTo(ModelInfoManager.modelInfo[0]) == 0) 
             {
                 return ModelSelect.V300HD;
@@ -203,8 +203,16 @@ namespace Lorvotro.BlackBox
             {
                 return ModelSelect.CD_6500L;
             }  
+            if (Model_Name.CompareTo(ModelInfoManager.modelInfo[3]) == 0)
+            {
+                return ModelSelect.B4HD;
+            }
+            if (Model_Name.CompareTo(ModelInfoManager.modelInfo[4]) == 0)
+            {
+                return ModelSelect.WBD20;
+            }
             
-            // This is the fallback for an unmatched name, so it can never return B4HD or WBD20.
+            // This is the fallback for an unmatched name.
             return ModelSelect.CD_6500L; 
             #endregion
         }

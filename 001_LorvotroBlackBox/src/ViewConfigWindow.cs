@@ -8,7 +8,6 @@ using System.Drawing.Printing;
 using System.Windows.Threading;
 using System.IO;
 
-using HD_BlackBoxSensorData;
 
 using BBLangRes;
 using System.Reflection;
@@ -294,6 +293,7 @@ namespace Lorvotro.BlackBox
             {
                 lbCaptureFoder.Content = fbd.SelectedPath;
                 RegistryManager.CapturePath = fbd.SelectedPath;
+                CapturePathSet?.Invoke(fbd.SelectedPath);
             }
         }
 

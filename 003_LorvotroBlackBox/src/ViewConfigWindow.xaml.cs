@@ -312,9 +312,19 @@ namespace Lorvotro.BlackBox
 
                 tbtnDeviceInfo.Text = RegistryManager.Model_Name;
 
-                // Always shows the first model entry here, even when the stored model is another
-                // one.
-                cbBDeviceSelect.SelectedIndex = 0;
+                // Shows the stored model, as ViewConfigWindowSet does.
+                if (RegistryManager.Model_Name.CompareTo("V300HD") == 0)
+                {
+                    cbBDeviceSelect.SelectedIndex = 0;
+                }
+                else if (RegistryManager.Model_Name.CompareTo("X100FHD") == 0)
+                {
+                    cbBDeviceSelect.SelectedIndex = 1;
+                }
+                else if (RegistryManager.Model_Name.CompareTo(str) == 0)
+                {
+                    cbBDeviceSelect.SelectedIndex = 2;
+                }
 
                 modelNameOld = RegistryManager.Model_Name;
 
@@ -373,6 +383,7 @@ namespace Lorvotro.BlackBox
             {
                 lbCaptureFoder.Content = CapturePathfolderBrowser.SelectedPath;
                 RegistryManager.CapturePath = CapturePathfolderBrowser.SelectedPath;
+                CapturePathSet?.Invoke(CapturePathfolderBrowser.SelectedPath);
             }
         }
 
