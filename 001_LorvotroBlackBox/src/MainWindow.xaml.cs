@@ -69,7 +69,7 @@ namespace Lorvotro.BlackBox
             capturePath = RegistryManager.CapturePath;
             captureCount = new File().ReadCountFromFile(capturePath);
 
-            if (RegistryManager.GetPasswodValue().Length == 0)
+            if (RegistryManager.strPassword.Length == 0)
             {
                 createPassword.Visibility = System.Windows.Visibility.Visible;
             }
@@ -157,7 +157,7 @@ namespace Lorvotro.BlackBox
             captureCount++;
             SaveScreen(Path.Combine(capturePath, "capture" + captureCount.ToString("D4") + ".jpg"));
 
-            if (zoomWindowOn && zoomWindow != null)
+            if (zoomWindow != null)
             {
                 // The zoom window keeps zoomcap.jpg open until it reloads it.
                 zoomWindow.myBitmap.StreamSource.Dispose();
