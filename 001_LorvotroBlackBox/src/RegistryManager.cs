@@ -122,6 +122,7 @@ namespace Lorvotro.BlackBox
             // A missing value converts to 0, so an absent entry and an explicit 0 are both
             // reported as not set.
             intval = Convert.ToInt32(regBase.GetValue(ApplicationName));
+            regBase.Close();
 
             if (intval == 0)
             {

@@ -295,6 +295,7 @@ namespace Lorvotro.BlackBox
                 RegistryManager.CapturePath = fbd.SelectedPath;
                 CapturePathSet?.Invoke(fbd.SelectedPath);
             }
+            fbd.Dispose();
         }
 
         private void cbbLangSet_DropDownClosed(object sender, EventArgs e)
@@ -305,8 +306,9 @@ namespace Lorvotro.BlackBox
                 ResourceDictionary langRD;
 
                 // Mirrors the loading rule: index 0 comes from the assembly, and other indices are
-                // site-of-origin files. With no selection the index is -1 and strLang indexing
-                // throws.
+                // site-of-origin files. With no selection (index -1) nothing changes.
+                if (cbb.SelectedIndex == -1)
+                    return;
                 if (cbb.SelectedIndex == 0)
                     langRD = new ResourceDictionary() { Source = new Uri("/BBLangRes;component/" + strLang[cbb.SelectedIndex], UriKind.Relative) };
                 else
@@ -322,9 +324,9 @@ namespace Lorvotro.BlackBox
         private void btnOK_Click(object sender, RoutedEventArgs e)
         {
             // Reloads the file list only when the model changed. modelNameOld is set only from
-            // stored settings or defaults, so it is null when neither has run, and CompareTo then
-            // throws.
-            if (modelNameOld.CompareTo(RegistryManager.Model_Name) != 0)
+            // stored settings or defaults, so it is null when neither has run, which counts as a
+            // change.
+            if (string.Compare(modelNameOld, RegistryManager.Model_Name) != 0)
             {
                 FileListInit();
             }

@@ -134,6 +134,10 @@ namespace Lorvotro.BlackBox
         {
             currentfullPath = currentPath + "\\zoomcap.jpg";
 
+            if (myBitmap.StreamSource != null)
+            {
+                myBitmap.StreamSource.Dispose();
+            }
             this.myBitmap = new BitmapImage();
             myBitmap.BeginInit();
             this.myBitmap.StreamSource = new FileStream(currentfullPath, FileMode.Open, System.IO.FileAccess.Read);

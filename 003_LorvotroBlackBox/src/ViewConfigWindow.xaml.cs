@@ -385,6 +385,7 @@ namespace Lorvotro.BlackBox
                 RegistryManager.CapturePath = CapturePathfolderBrowser.SelectedPath;
                 CapturePathSet?.Invoke(CapturePathfolderBrowser.SelectedPath);
             }
+            CapturePathfolderBrowser.Dispose();
         }
 
         private void cbbLangSet_DropDownClosed(object sender, EventArgs e)
@@ -394,9 +395,13 @@ namespace Lorvotro.BlackBox
             // acted on.
             if (cbb == cbbLangSet)
             {
+                // A closed drop-down with nothing selected leaves SelectedIndex at -1, and then
+                // nothing changes.
+                if (cbb.SelectedIndex == -1)
+                {
+                    return;
+                }
                 ResourceDictionary dic = new ResourceDictionary();
-                // A closed drop-down with nothing selected leaves SelectedIndex at -1, which would
-                // fail on the array lookup.
                 if (cbb.SelectedIndex == 0)
                 {
                     dic.Source = new Uri("/BBLangRes;component/" + strLang[cbb.SelectedIndex], UriKind.Relative);
@@ -417,8 +422,9 @@ namespace Lorvotro.BlackBox
         {
             // Compares the model at window open with the current one; a changed model asks the
             // owner to rebuild its file list through FileListInit before saving, and that event
-            // must have a subscriber.
-            if (modelNameOld.CompareTo(RegistryManager.Model_Name) != 0)
+            // must have a subscriber. With no stored settings at open, modelNameOld is null, which
+            // counts as a change.
+            if (string.Compare(modelNameOld, RegistryManager.Model_Name) != 0)
             {
                 FileListInit();
             }
