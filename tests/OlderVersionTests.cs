@@ -8,7 +8,7 @@ using OldRegistryManager = Older::Lorvotro.BlackBox.RegistryManager;
 namespace BlackBoxViewer.Tests
 {
     /// <summary>
-    /// The classes of the older version (003), which share their names with the viewer's.
+    /// The classes of the older version (LorvotroBlackBox), which share their names with the viewer's.
     /// </summary>
     public class OlderVersionTests : RegistryTestBase
     {
