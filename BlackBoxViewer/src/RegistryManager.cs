@@ -546,7 +546,7 @@ namespace Lorvotro.BlackBox
         {
             // Both arguments are wrapped in quotes so that paths and key names containing spaces
             // reach regedit as single arguments.
-            string asCmd = "\"" + SavePath + "\"";
+            string asSavePath = "\"" + SavePath + "\"";
             string asRegKey = "\"" + RegKey + "\"";
 
             System.Diagnostics.Process p = new System.Diagnostics.Process();
@@ -559,7 +559,7 @@ namespace Lorvotro.BlackBox
                 // Process.Start returns a new Process, replacing the one created above. The
                 // StartInfo settings made on that earlier object therefore do not apply to this
                 // launch.
-                p = System.Diagnostics.Process.Start("regedit.exe", "/e " + asCmd + " " + asRegKey);
+                p = System.Diagnostics.Process.Start("regedit.exe", "/e " + asSavePath + " " + asRegKey);
 
                 if (p != null)
                 {

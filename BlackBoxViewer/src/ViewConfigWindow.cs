@@ -268,12 +268,12 @@ namespace Lorvotro.BlackBox
                     else
                         rd.Source = new Uri("pack://siteoforigin:,,,/" + strLang[i], UriKind.RelativeOrAbsolute);
                     // Each language dictionary must define STR_BB_COUNTRY. If it is missing,
-                    // COUNTRY is null and CompareTo throws, which ends the loop in the catch.
-                    string COUNTRY = rd["STR_BB_COUNTRY"] as string;
-                    cbbLangSet.Items.Add(COUNTRY);
+                    // country is null and CompareTo throws, which ends the loop in the catch.
+                    string country = rd["STR_BB_COUNTRY"] as string;
+                    cbbLangSet.Items.Add(country);
                     // Selects the entry whose country name equals the stored language. Without a
                     // match, the combo box stays unselected.
-                    if (COUNTRY.CompareTo(RegistryManager.lanaguageSet) == 0)
+                    if (country.CompareTo(RegistryManager.lanaguageSet) == 0)
                         cbbLangSet.SelectedIndex = i;
                 }
             }

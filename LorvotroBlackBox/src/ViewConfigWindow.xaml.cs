@@ -36,10 +36,10 @@ namespace Lorvotro.BlackBox
         /// </summary>
         private void ViewConfigWindow_DefaultSet()
         {
-            string appDir = Assembly.GetExecutingAssembly().Location;
+            string appPath = Assembly.GetExecutingAssembly().Location;
             
 
-            string dataAppDir = System.IO.Path.GetDirectoryName(appDir);
+            string dataAppDir = System.IO.Path.GetDirectoryName(appPath);
 
             // The default model string comes from a resource, so it follows the currently merged
             // language dictionary.
@@ -122,10 +122,10 @@ namespace Lorvotro.BlackBox
             // before dividing; e.g. value 0 gives 65500/131000 = 0.5 and a right margin of half
             // the image width (100 of 200).
             temp = BrightnessSlider.Value + 65500;
-            double batteryLevel = temp / 131000.0;
+            double level = temp / 131000.0;
             // The level image is cut from the right: margin = width * (1 - level), truncated to
             // int, so a full slider leaves margin 0 and an empty one hides the whole image.
-            int margin = (int)(imgBr.Width - imgBr.Width * batteryLevel);
+            int margin = (int)(imgBr.Width - imgBr.Width * level);
             imgBr.Margin = new Thickness(0, 0, margin, 0);
 
             temp = 0;
@@ -133,15 +133,15 @@ namespace Lorvotro.BlackBox
 
             // Contrast and chroma sliders already run 0..131000, so no offset is added; the
             // default 65500 gives 0.5, just under half of 131000.
-            batteryLevel = ContrastSlider.Value/131000.0;
-            margin = (int)(imgCo.Width - imgCo.Width * batteryLevel);
+            level = ContrastSlider.Value/131000.0;
+            margin = (int)(imgCo.Width - imgCo.Width * level);
             imgCo.Margin = new Thickness(0, 0, margin, 0);
 
             temp = 0;
             ChromaSlider.Value = RegistryManager.chroma_s;
 
-            batteryLevel = ChromaSlider.Value/131000.0;
-            margin = (int)(imgCh.Width - imgCh.Width * batteryLevel);
+            level = ChromaSlider.Value/131000.0;
+            margin = (int)(imgCh.Width - imgCh.Width * level);
             imgCh.Margin = new Thickness(0, 0, margin, 0);
 
             temp = 0;
@@ -149,15 +149,15 @@ namespace Lorvotro.BlackBox
 
             // Speed slider runs 0..20 and volume 0..100, so each is divided by its own maximum; a
             // value past the maximum would give a negative margin.
-            batteryLevel = SpeedSlider.Value / 20.0;
-            margin = (int)(imgSp.Width - imgSp.Width * batteryLevel);
+            level = SpeedSlider.Value / 20.0;
+            margin = (int)(imgSp.Width - imgSp.Width * level);
             imgSp.Margin = new Thickness(0, 0, margin, 0);
             
             temp = 0;
             volumeSlider.Value = RegistryManager.volume_s;
 
-            batteryLevel = volumeSlider.Value / 100.0;
-            margin = (int)(imgVol.Width - imgVol.Width * batteryLevel);
+            level = volumeSlider.Value / 100.0;
+            margin = (int)(imgVol.Width - imgVol.Width * level);
             imgVol.Margin = new Thickness(0, 0, margin, 0);
 
             tbtnBuildDate.Text = RegistryManager.viewerVer;
@@ -220,11 +220,11 @@ namespace Lorvotro.BlackBox
                 Bottom = bottom,
             };
 
-            string str = "";
+            string thirdModel = "";
             // The third model entry is added here in code, so it lands after any items defined
             // elsewhere and matches index 2 in the device switch.
-            str = (string)this.FindResource("STR_BB_MODEL_1");
-            cbBDeviceSelect.Items.Add(str);
+            thirdModel = (string)this.FindResource("STR_BB_MODEL_1");
+            cbBDeviceSelect.Items.Add(thirdModel);
 
             bool bRegistryCheck = false;
             // Controls are only filled from the registry when the viewer's key exists; otherwise
@@ -269,42 +269,42 @@ namespace Lorvotro.BlackBox
                     radoAppTop2_Button.IsChecked = true;
                 }
 
-                double temp_1 = 0;
+                double temp = 0;
 
                 BrightnessSlider.Value = RegistryManager.brightness_s;
 
-                temp_1 = BrightnessSlider.Value + 65500;
-                double batteryLevel_1 = temp_1 / 131000.0;
-                int margin_1 = (int)(imgBr.Width - imgBr.Width * batteryLevel_1);
-                imgBr.Margin = new Thickness(0, 0, margin_1, 0);
+                temp = BrightnessSlider.Value + 65500;
+                double level = temp / 131000.0;
+                int margin = (int)(imgBr.Width - imgBr.Width * level);
+                imgBr.Margin = new Thickness(0, 0, margin, 0);
 
-                temp_1 = 0;
+                temp = 0;
                 ContrastSlider.Value = RegistryManager.contrast_s;
 
-                batteryLevel_1 = ContrastSlider.Value / 131000.0;
-                margin_1 = (int)(imgCo.Width - imgCo.Width * batteryLevel_1);
-                imgCo.Margin = new Thickness(0, 0, margin_1, 0);
+                level = ContrastSlider.Value / 131000.0;
+                margin = (int)(imgCo.Width - imgCo.Width * level);
+                imgCo.Margin = new Thickness(0, 0, margin, 0);
 
-                temp_1 = 0;
+                temp = 0;
                 ChromaSlider.Value = RegistryManager.chroma_s;
 
-                batteryLevel_1 = ChromaSlider.Value / 131000.0;
-                margin_1 = (int)(imgCh.Width - imgCh.Width * batteryLevel_1);
-                imgCh.Margin = new Thickness(0, 0, margin_1, 0);
+                level = ChromaSlider.Value / 131000.0;
+                margin = (int)(imgCh.Width - imgCh.Width * level);
+                imgCh.Margin = new Thickness(0, 0, margin, 0);
 
-                temp_1 = 0;
+                temp = 0;
                 SpeedSlider.Value = RegistryManager.speed_s;
 
-                batteryLevel_1 = SpeedSlider.Value / 20.0;
-                margin_1 = (int)(imgSp.Width - imgSp.Width * batteryLevel_1);
-                imgSp.Margin = new Thickness(0, 0, margin_1, 0);
+                level = SpeedSlider.Value / 20.0;
+                margin = (int)(imgSp.Width - imgSp.Width * level);
+                imgSp.Margin = new Thickness(0, 0, margin, 0);
 
-                temp_1 = 0;
+                temp = 0;
                 volumeSlider.Value = RegistryManager.volume_s;
 
-                batteryLevel_1 = volumeSlider.Value / 100.0;
-                margin_1 = (int)(imgVol.Width - imgVol.Width * batteryLevel_1);
-                imgVol.Margin = new Thickness(0, 0, margin_1, 0);
+                level = volumeSlider.Value / 100.0;
+                margin = (int)(imgVol.Width - imgVol.Width * level);
+                imgVol.Margin = new Thickness(0, 0, margin, 0);
 
                 tbtnBuildDate.Text = RegistryManager.viewerVer;
                 tbtnDLLVer.Text = RegistryManager.dllVer;
@@ -321,7 +321,7 @@ namespace Lorvotro.BlackBox
                 {
                     cbBDeviceSelect.SelectedIndex = 1;
                 }
-                else if (RegistryManager.Model_Name.CompareTo(str) == 0)
+                else if (RegistryManager.Model_Name.CompareTo(thirdModel) == 0)
                 {
                     cbBDeviceSelect.SelectedIndex = 2;
                 }
@@ -356,11 +356,11 @@ namespace Lorvotro.BlackBox
                         dic.Source = new Uri("pack://siteoforigin:,,,/" + strLang[i], UriKind.RelativeOrAbsolute);
                     }
 
-                    string str_2 = dic["STR_BB_COUNTRY"] as string;
-                    cbbLangSet.Items.Add(str_2);
+                    string country = dic["STR_BB_COUNTRY"] as string;
+                    cbbLangSet.Items.Add(country);
                     // The combo index equals the strLang index, which the DropDownClosed handler
                     // relies on to find the file again.
-                    if (str_2.CompareTo(RegistryManager.lanaguageSet) == 0)
+                    if (country.CompareTo(RegistryManager.lanaguageSet) == 0)
                     {
                         cbbLangSet.SelectedIndex = i; ;
                     }
