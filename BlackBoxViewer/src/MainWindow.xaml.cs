@@ -106,11 +106,7 @@ namespace Lorvotro.BlackBox
 
         private string GetResourceString(string strID)
         {
-            string strRet = null;
-
-            strRet = (string)FindResource(strID);
-
-            return strRet;
+            return (string)FindResource(strID);
         }
 
         private void modelSelect_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)

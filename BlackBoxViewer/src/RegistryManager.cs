@@ -366,10 +366,7 @@ namespace Lorvotro.BlackBox
             regBase.SetValue(VIEWER_VER, "Rights reserved Ver2.0");
             regBase.SetValue(DLL_VER, "Ver2.0.0");
 
-            OperatingSystem strSystemVersion;
-            strSystemVersion = Environment.OSVersion;
-
-            regBase.SetValue(OS_INFO, strSystemVersion.VersionString);
+            regBase.SetValue(OS_INFO, Environment.OSVersion.VersionString);
 
             regBase.Close();
         }
@@ -410,10 +407,7 @@ namespace Lorvotro.BlackBox
             regBase.SetValue(VIEWER_VER, "Rights reserved Ver2.0");
             regBase.SetValue(DLL_VER, "Ver2.0.0");
 
-            OperatingSystem strSystemVersion;
-            strSystemVersion = Environment.OSVersion;
-
-            regBase.SetValue(OS_INFO, strSystemVersion.VersionString);
+            regBase.SetValue(OS_INFO, Environment.OSVersion.VersionString);
             regBase.SetValue(PW_INFO, strPassword);
 
             regBase.Close();

@@ -110,7 +110,7 @@ namespace Lorvotro.BlackBox
             // fraction. For example, 0 becomes 65500/131000 = 0.5, so the 200-wide bar gets a
             // right margin of 100.
             tempMargin = BrightnessSlider.Value + 65500;
-            double tempMarginDouble = (double)tempMargin / 131000;
+            double tempMarginDouble = tempMargin / 131000;
             // The right margin hides the part of the bar above the current value. A fraction of 1
             // gives a margin of 0, meaning a full bar.
             int tempMarginInt = (int)(this.imgBr.Width - (this.imgBr.Width * tempMarginDouble));
@@ -118,13 +118,13 @@ namespace Lorvotro.BlackBox
             tempMarginDouble = 0;
 
             ContrastSlider.Value = RegistryManager.contrast_s;
-            tempMarginDouble = (double)ContrastSlider.Value / 131000;
+            tempMarginDouble = ContrastSlider.Value / 131000;
             tempMarginInt = (int)(imgCo.Width - (imgCo.Width * tempMarginDouble));
             this.imgCo.Margin = new Thickness(0, 0, tempMarginInt, 0);
             tempMarginDouble = 0;
 
             ChromaSlider.Value = RegistryManager.chroma_s;
-            tempMarginDouble = (double)ChromaSlider.Value / 131000;
+            tempMarginDouble = ChromaSlider.Value / 131000;
             tempMarginInt = (int)(imgCh.Width - (imgCh.Width * tempMarginDouble));
             this.imgCh.Margin = new Thickness(0, 0, tempMarginInt, 0);
             tempMarginDouble = 0;
@@ -132,13 +132,13 @@ namespace Lorvotro.BlackBox
              SpeedSlider.Value = RegistryManager.speed_s;
              // Speed runs from 0 to 20, so the divisor is 20. For example, a speed of 5 gives 0.25
              // and a right margin of 150.
-             tempMarginDouble = (double)SpeedSlider.Value / 20;
+             tempMarginDouble = SpeedSlider.Value / 20;
              tempMarginInt = (int)(this.imgSp.Width - (this.imgSp.Width * tempMarginDouble));
              this.imgSp.Margin = new Thickness(0, 0, tempMarginInt, 0);
              tempMarginDouble = 0;
 
             volumeSlider.Value = RegistryManager.volume_s;
-            tempMarginDouble = (double)volumeSlider.Value / 100;
+            tempMarginDouble = volumeSlider.Value / 100;
             tempMarginInt = (int)(imgVol.Width - (imgVol.Width * tempMarginDouble));
             this.imgVol.Margin = new Thickness(0, 0, tempMarginInt, 0);
 
@@ -214,31 +214,31 @@ namespace Lorvotro.BlackBox
                 double tempMargin = 0;
                 BrightnessSlider.Value = RegistryManager.brightness_s;
                 tempMargin = BrightnessSlider.Value + 65500;
-                double tempMarginDouble = (double)tempMargin / 131000;
+                double tempMarginDouble = tempMargin / 131000;
                 int tempMarginInt = (int)(this.imgBr.Width - (this.imgBr.Width * tempMarginDouble));
                 this.imgBr.Margin = new Thickness(0, 0, tempMarginInt, 0);
                 tempMarginDouble = 0;
 
                 ContrastSlider.Value = RegistryManager.contrast_s;
-                tempMarginDouble = (double)ContrastSlider.Value / 131000;
+                tempMarginDouble = ContrastSlider.Value / 131000;
                 tempMarginInt = (int)(imgCo.Width - (imgCo.Width * tempMarginDouble));
                 this.imgCo.Margin = new Thickness(0, 0, tempMarginInt, 0);
                 tempMarginDouble = 0;
 
                 ChromaSlider.Value = RegistryManager.chroma_s;
-                tempMarginDouble = (double)ChromaSlider.Value / 131000;
+                tempMarginDouble = ChromaSlider.Value / 131000;
                 tempMarginInt = (int)(imgCh.Width - (imgCh.Width * tempMarginDouble));
                 this.imgCh.Margin = new Thickness(0, 0, tempMarginInt, 0);
                 tempMarginDouble = 0;
 
                 SpeedSlider.Value = RegistryManager.speed_s;
-                tempMarginDouble = (double)SpeedSlider.Value / 20;
+                tempMarginDouble = SpeedSlider.Value / 20;
                 tempMarginInt = (int)(this.imgSp.Width - (this.imgSp.Width * tempMarginDouble));
                 this.imgSp.Margin = new Thickness(0, 0, tempMarginInt, 0);
                 tempMarginDouble = 0;
 
                 volumeSlider.Value = RegistryManager.volume_s;
-                tempMarginDouble = (double)volumeSlider.Value / 100;
+                tempMarginDouble = volumeSlider.Value / 100;
                 tempMarginInt = (int)(imgVol.Width - (imgVol.Width * tempMarginDouble));
                 this.imgVol.Margin = new Thickness(0, 0, tempMarginInt, 0);
 
@@ -277,7 +277,7 @@ namespace Lorvotro.BlackBox
                         cbbLangSet.SelectedIndex = i;
                 }
             }
-            catch (Exception ce)
+            catch (Exception)
             {
                 System.Windows.Forms.MessageBox.Show("ViewConfigWindow Registry read fail");
             }

@@ -65,11 +65,7 @@ namespace Lorvotro.BlackBox
 
         private string GetResourceString(string strID)
         {
-            string strRet = null;
-
-            strRet = (string)FindResource(strID);
-
-            return strRet;
+            return (string)FindResource(strID);
         }
 
         private void ZoomWindow_Loaded(object sender, RoutedEventArgs e)
@@ -99,7 +95,7 @@ namespace Lorvotro.BlackBox
                 this.croppedImage = new CroppedBitmap(myBitmap, new Int32Rect(s_X, s_Y,  zoomWidth, zoomHeight));
                 myImage.Source = croppedImage;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 MessageBox.Show(GetResourceString("STR_BB_MSG_STRING_10"));
                 this.Close();

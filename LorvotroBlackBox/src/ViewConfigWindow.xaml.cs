@@ -71,8 +71,7 @@ namespace Lorvotro.BlackBox
 
             // OS version string is taken live rather than stored, so the shown system information
             // reflects this machine.
-            System.OperatingSystem cpu_ostype = System.Environment.OSVersion;
-            RegistryManager.osInfo = cpu_ostype.VersionString;
+            RegistryManager.osInfo = System.Environment.OSVersion.VersionString;
 
             ViewConfigWindowSet();
         }
@@ -220,10 +219,9 @@ namespace Lorvotro.BlackBox
                 Bottom = bottom,
             };
 
-            string thirdModel = "";
             // The third model entry is added here in code, so it lands after any items defined
             // elsewhere and matches index 2 in the device switch.
-            thirdModel = (string)this.FindResource("STR_BB_MODEL_1");
+            string thirdModel = (string)this.FindResource("STR_BB_MODEL_1");
             cbBDeviceSelect.Items.Add(thirdModel);
 
             bool bRegistryCheck = false;
@@ -362,7 +360,7 @@ namespace Lorvotro.BlackBox
                     // relies on to find the file again.
                     if (country.CompareTo(RegistryManager.lanaguageSet) == 0)
                     {
-                        cbbLangSet.SelectedIndex = i; ;
+                        cbbLangSet.SelectedIndex = i;
                     }
                 }
             }
